@@ -5,6 +5,10 @@ namespace Selenium
 {
     class Program
     {
+        // Ruta de Firefox y url de Google; las variables de entorno FIREFOX_PATH y GOOGLE_URL las cambian
+        static readonly string rutaFirefox = System.Environment.GetEnvironmentVariable("FIREFOX_PATH") ?? @"C:\Program Files\Mozilla Firefox\firefox.exe";
+        static readonly string urlGoogle = System.Environment.GetEnvironmentVariable("GOOGLE_URL") ?? "https://www.google.com/";
+
         static void Main(string[] args)
         {
 
@@ -42,11 +46,11 @@ namespace Selenium
         {
             //Instanciar el driver de Mozilla Firefox
             var driverOptions = new FirefoxOptions();
-            driverOptions.BrowserExecutableLocation = @"C:\Program Files\Mozilla Firefox\firefox.exe";
+            driverOptions.BrowserExecutableLocation = rutaFirefox;
             IWebDriver driver = new FirefoxDriver(driverOptions);
 
             // Navegar a la url de Google
-            driver.Navigate().GoToUrl("https://www.google.com/");
+            driver.Navigate().GoToUrl(urlGoogle);
 
             // Obtener el elemento "input buscador"
             IWebElement input_buscador = driver.FindElement(By.Name("q"));
@@ -66,11 +70,11 @@ namespace Selenium
         {
             //Instanciar el driver de Mozilla Firefox
             var driverOptions = new FirefoxOptions();
-            driverOptions.BrowserExecutableLocation = @"C:\Program Files\Mozilla Firefox\firefox.exe";
+            driverOptions.BrowserExecutableLocation = rutaFirefox;
             IWebDriver driver = new FirefoxDriver(driverOptions);
 
             // Navegar a la url de Google
-            driver.Navigate().GoToUrl("https://www.google.com/");
+            driver.Navigate().GoToUrl(urlGoogle);
 
             // Obtener el elemento "input buscador"
             IWebElement input_buscador = driver.FindElement(By.Name("q"));
@@ -90,11 +94,11 @@ namespace Selenium
         {
             //Instanciar el driver de Mozilla Firefox
             var driverOptions = new FirefoxOptions();
-            driverOptions.BrowserExecutableLocation = @"C:\Program Files\Mozilla Firefox\firefox.exe";
+            driverOptions.BrowserExecutableLocation = rutaFirefox;
             IWebDriver driver = new FirefoxDriver(driverOptions);
 
             // Navegar a la url de Google
-            driver.Navigate().GoToUrl("https://www.google.com/");
+            driver.Navigate().GoToUrl(urlGoogle);
 
             // Obtener el elemento "input buscador"
             IWebElement input_buscador1 = driver.FindElement(By.Name("q"));
@@ -124,11 +128,11 @@ namespace Selenium
         {
             //Instanciar el driver de Mozilla Firefox
             var driverOptions = new FirefoxOptions();
-            driverOptions.BrowserExecutableLocation = @"C:\Program Files\Mozilla Firefox\firefox.exe";
+            driverOptions.BrowserExecutableLocation = rutaFirefox;
             IWebDriver driver = new FirefoxDriver(driverOptions);
 
             // Navegar a la url de Google
-            driver.Navigate().GoToUrl("https://www.google.com/");
+            driver.Navigate().GoToUrl(urlGoogle);
 
             // Obtener el elemento "input buscador"
             IWebElement input_buscador1 = driver.FindElement(By.Name("q"));
@@ -163,11 +167,11 @@ namespace Selenium
         {
             //Instanciar el driver de Mozilla Firefox
             var driverOptions = new FirefoxOptions();
-            driverOptions.BrowserExecutableLocation = @"C:\Program Files\Mozilla Firefox\firefox.exe";
+            driverOptions.BrowserExecutableLocation = rutaFirefox;
             IWebDriver driver = new FirefoxDriver(driverOptions);
 
             //Navegar a la url de Google
-            driver.Navigate().GoToUrl("https://www.google.com/");
+            driver.Navigate().GoToUrl(urlGoogle);
 
             //Obtenemos el elemento "input buscador"
             IWebElement input_buscador = driver.FindElement(By.Name("q"));
