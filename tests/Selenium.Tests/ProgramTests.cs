@@ -9,10 +9,8 @@ using Xunit;
 
 namespace Selenium.Tests
 {
-    /// <summary>
-    /// Arranca stubs/google.py en un puerto libre, guarda las líneas que registra
-    /// y apunta el programa a él, a firefox-esr y al geckodriver de stubs/.
-    /// </summary>
+    // Arranca stubs/google.py en un puerto libre, guarda lo que registra
+    // y apunta el programa a él, a firefox-esr y al geckodriver de stubs/
     public class ServidorGoogle : IDisposable
     {
         readonly Process proceso;
@@ -20,21 +18,14 @@ namespace Selenium.Tests
 
         public ServidorGoogle()
         {
-            var raiz = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(raiz.FullName, "stubs")))
-                raiz = raiz.Parent;
-            var stubs = Path.Combine(raiz.FullName, "stubs");
+            var stubs = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs"));
 
             var libre = new TcpListener(IPAddress.Loopback, 0);
             libre.Start();
             int puerto = ((IPEndPoint)libre.LocalEndpoint).Port;
             libre.Stop();
 
-            proceso = new Process();
-            proceso.StartInfo = new ProcessStartInfo("python3", $"{Path.Combine(stubs, "google.py")} {puerto}")
-            {
-                RedirectStandardError = true
-            };
+            proceso = new Process { StartInfo = new ProcessStartInfo("python3", $"{stubs}/google.py {puerto}") { RedirectStandardError = true } };
             proceso.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lineas) lineas.Add(e.Data); };
             proceso.Start();
             proceso.BeginErrorReadLine();
@@ -45,18 +36,13 @@ namespace Selenium.Tests
             Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
         }
 
-        /// <summary>
-        /// Olvida las peticiones anteriores, para que cada prueba vea solo las suyas.
-        /// </summary>
+        // Olvida las peticiones anteriores, para que cada prueba vea solo las suyas
         public void Vacia()
         {
             lock (lineas) lineas.Clear();
         }
 
-        /// <summary>
-        /// Espera unos segundos a que llegue una petición que contenga el texto,
-        /// a partir de la línea indicada, y devuelve su índice o -1.
-        /// </summary>
+        // Espera unos segundos una petición con el texto desde la línea indicada; devuelve su índice o -1
         public int Espera(string texto, int desde = 0)
         {
             for (int intento = 0; intento < 50; intento++)
@@ -115,16 +101,8 @@ namespace Selenium.Tests
         public void SiguientePaginaEsDiferente()
         {
             var salida = new StringWriter();
-            var consola = Console.Out;
             Console.SetOut(salida);
-            try
-            {
-                Program.ejercicioBusquedaResultados();
-            }
-            finally
-            {
-                Console.SetOut(consola);
-            }
+            Program.ejercicioBusquedaResultados();
             Assert.True(google.Espera("GET /search?q=Avion&start=10 ") >= 0);
             Assert.Contains("Pagina con resultados diferentes", salida.ToString());
         }
