@@ -42,18 +42,20 @@ namespace Selenium.Tests
             lock (lineas) lineas.Clear();
         }
 
-        // Espera unos segundos una petición con el texto desde la línea indicada; devuelve su índice o -1
-        public int Espera(string texto, int desde = 0)
+        // Espera unos segundos a que lleguen, en este orden, peticiones con los textos dados
+        public bool Llegan(params string[] textos)
         {
-            for (int intento = 0; intento < 50; intento++)
-            {
+            for (int intento = 0; intento < 50; intento++, Thread.Sleep(200))
                 lock (lineas)
-                    for (int i = desde; i < lineas.Count; i++)
-                        if (lineas[i].Contains(texto))
-                            return i;
-                Thread.Sleep(200);
-            }
-            return -1;
+                {
+                    int i = 0;
+                    foreach (var linea in lineas)
+                        if (i < textos.Length && linea.Contains(textos[i]))
+                            i++;
+                    if (i == textos.Length)
+                        return true;
+                }
+            return false;
         }
 
         public void Dispose()
@@ -76,25 +78,21 @@ namespace Selenium.Tests
         public void BotonBuscarEnviaLaBusqueda()
         {
             Program.ejerciciobotonbuscar();
-            Assert.True(google.Espera("GET /search?q=Vitamina+canina&btnK=") >= 0);
+            Assert.True(google.Llegan("GET /search?q=Vitamina+canina&btnK="));
         }
 
         [Fact]
         public void BotonSuerteAbreElPrimerResultado()
         {
             Program.ejerciciobotonSuerte();
-            int busqueda = google.Espera("GET /search?q=Vitamina+canina&btnI=");
-            Assert.True(busqueda >= 0);
-            Assert.True(google.Espera("GET /resultado?q=Vitamina+canina&n=1 ", busqueda) > busqueda);
+            Assert.True(google.Llegan("GET /search?q=Vitamina+canina&btnI=", "GET /resultado?q=Vitamina+canina&n=1 "));
         }
 
         [Fact]
         public void DosBusquedasSeguidas()
         {
             Program.ejercicioDosBusquedas();
-            int primera = google.Espera("GET /search?q=Cuidado+Canino ");
-            Assert.True(primera >= 0);
-            Assert.True(google.Espera("GET /search?q=Veterinarias+Culiacan ", primera) > primera);
+            Assert.True(google.Llegan("GET /search?q=Cuidado+Canino ", "GET /search?q=Veterinarias+Culiacan "));
         }
 
         [Fact]
@@ -103,7 +101,7 @@ namespace Selenium.Tests
             var salida = new StringWriter();
             Console.SetOut(salida);
             Program.ejercicioBusquedaResultados();
-            Assert.True(google.Espera("GET /search?q=Avion&start=10 ") >= 0);
+            Assert.True(google.Llegan("GET /search?q=Avion&start=10 "));
             Assert.Contains("Pagina con resultados diferentes", salida.ToString());
         }
 
@@ -111,7 +109,7 @@ namespace Selenium.Tests
         public void ImagenEnTamanoCompleto()
         {
             Program.ejercicioBusquedaImagen();
-            Assert.True(google.Espera("GET /imagen?q=ewe&n=1&tamano=completo ") >= 0);
+            Assert.True(google.Llegan("GET /imagen?q=ewe&n=1&tamano=completo "));
         }
     }
 }
