@@ -184,8 +184,7 @@ namespace Selenium
             System.Threading.Thread.Sleep(3000);
 
             //Obtenemos el link de la página de imagenes de la búsqueda y le daemos clic
-            var imagenes = By.LinkText("Imágenes");
-            driver.FindElement(imagenes).Click();
+            driver.FindElement(By.LinkText("Imágenes")).Click();
             System.Threading.Thread.Sleep(3000);
 
             //Obtenemos la imagen que nos aparece en la página
