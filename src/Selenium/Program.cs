@@ -191,9 +191,6 @@ namespace Selenium
             driver.FindElement(By.XPath("//*[@class='bRMDJf islir']/img")).Click();
             System.Threading.Thread.Sleep(3000);
 
-            //Obtenemos la caja con la información de la imagen que escogimos
-            var container = By.Id("Sva75c");
-
             //Obtenemos el elemento con la URL de la imagen en tamaño completo
             driver.FindElement(By.XPath("//*[@class='dFMRD']/div/a")).Click();
 
